@@ -16,6 +16,9 @@ namespace DRADAVAN
         APP_Error_NoSessionKey_QRZ,
         APP_Error_CallsignNotFound_QRZ,
         APP_Error_Exception,
-        APP_Error
+        APP_Error,
+        APP_Warning,
+        APP_Off,
+        APP_Not_Initialized
     }
 }
