@@ -44,8 +44,8 @@ namespace DRADAVAN
         }
         /// <summary>
         /// Builds a Maidenhead locator: 18 fields of 20 by 10 degrees, 10 squares, 24 subsquares,
-        /// 10 extended. Example: latitude 40.0, longitude -75.0 gives "FN20aa". Latitude 90 or
-        /// longitude 180 indexes past the letters and throws.
+        /// 10 extended. Example: latitude 40.0, longitude -75.0 gives "FN20ma". Latitude 90 or
+        /// longitude 180 gives the field letter S, past the last field R.
         /// </summary>
         public static string CalculateGridsquareFromCoordinates(double theLatitude, double theLongitude, int theLength = 6)
         {

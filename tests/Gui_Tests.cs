@@ -1,0 +1,73 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Xunit;
+
+using DRADAVAN;
+
+namespace FLDIGI_UDP.Tests
+{
+    /// <summary>
+    /// Control font and colour settings, saved to and loaded from the config.
+    /// </summary>
+    public class Gui_Tests
+    {
+        public Gui_Tests()
+        {
+            new Globals(0);
+        }
+
+        [Fact]
+        public void Font_And_Colours_Saved_And_Loaded()
+        {
+            Globals.ConfigFile.SetParameter("L_Gui_Saved", "", "");
+            Label TheLabel = new Label();
+            TheLabel.Name = "L_Gui_Saved";
+            TheLabel.Font = new Font(SystemFonts.DefaultFont.FontFamily, 12, FontStyle.Bold | FontStyle.Italic);
+            TheLabel.ForeColor = Color.Red;
+            TheLabel.BackColor = Color.FromArgb(255, 1, 2, 3);
+
+            GUI.SaveControlParameters(TheLabel);
+            Label TheCopy = new Label();
+            TheCopy.Name = "L_Gui_Saved";
+            GUI.LoadControlParameters(TheCopy);
+
+            Assert.Equal(12, TheCopy.Font.Size);
+            Assert.True(TheCopy.Font.Bold && TheCopy.Font.Italic && !TheCopy.Font.Underline);
+            Assert.Equal(Color.Red, TheCopy.ForeColor);
+            Assert.Equal("FF010203", Globals.ConfigFile.GetParameter("L_Gui_Saved", "BackColor"));
+            Assert.Equal(Color.FromArgb(255, 1, 2, 3).ToArgb(), TheCopy.BackColor.ToArgb());
+
+            // A saved size is clamped to 6..24 points when loaded.
+            Globals.ConfigFile.SetParameter("L_Gui_Saved", "FontSize", "30");
+            GUI.LoadControlParameters(TheCopy);
+            Assert.Equal(24, TheCopy.Font.Size);
+        }
+
+        [Fact]
+        public void A_Control_Without_Settings_Takes_The_Defaults()
+        {
+            Globals.ConfigFile.SetParameter("DefaultControl", "", "");
+            Globals.ConfigFile.SetParameter("L_Gui_New", "", "");
+            Label TheLabel = new Label();
+            TheLabel.Name = "L_Gui_New";
+
+            GUI.LoadControlParameters(TheLabel);
+
+            Assert.Equal("Consolas", Globals.ConfigFile.GetParameter("DefaultControl", "FontName"));
+            Assert.Equal("11", Globals.ConfigFile.GetParameter("L_Gui_New", "FontSize"));
+            Assert.Equal(11, TheLabel.Font.Size);
+            Assert.Equal(SystemColors.WindowText, TheLabel.ForeColor);
+            Assert.Equal(SystemColors.Window, TheLabel.BackColor);
+        }
+
+        [Fact]
+        public void Colour_Names_And_Hex_Values()
+        {
+            Assert.Equal(Color.Red, GUI.EncodeColor("Red"));
+            Assert.Equal(Color.FromArgb(128, 16, 32, 48).ToArgb(), GUI.EncodeColor("80102030").ToArgb());
+            Assert.Equal(Color.Black, GUI.EncodeColor("not a colour"));
+            Assert.Equal("Window", GUI.DecodeColor(SystemColors.Window));
+        }
+    }
+}
