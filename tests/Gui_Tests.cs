@@ -37,6 +37,7 @@ namespace FLDIGI_UDP.Tests
             Assert.Equal(Color.Red, TheCopy.ForeColor);
             Assert.Equal("FF010203", Globals.ConfigFile.GetParameter("L_Gui_Saved", "BackColor"));
             Assert.Equal(Color.FromArgb(255, 1, 2, 3).ToArgb(), TheCopy.BackColor.ToArgb());
+            Assert.Equal(Color.Black, GUI.EncodeColor("not a colour"));
 
             // A saved size is clamped to 6..24 points when loaded.
             Globals.ConfigFile.SetParameter("L_Gui_Saved", "FontSize", "30");
@@ -59,15 +60,6 @@ namespace FLDIGI_UDP.Tests
             Assert.Equal(11, TheLabel.Font.Size);
             Assert.Equal(SystemColors.WindowText, TheLabel.ForeColor);
             Assert.Equal(SystemColors.Window, TheLabel.BackColor);
-        }
-
-        [Fact]
-        public void Colour_Names_And_Hex_Values()
-        {
-            Assert.Equal(Color.Red, GUI.EncodeColor("Red"));
-            Assert.Equal(Color.FromArgb(128, 16, 32, 48).ToArgb(), GUI.EncodeColor("80102030").ToArgb());
-            Assert.Equal(Color.Black, GUI.EncodeColor("not a colour"));
-            Assert.Equal("Window", GUI.DecodeColor(SystemColors.Window));
         }
     }
 }

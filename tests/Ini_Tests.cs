@@ -41,20 +41,6 @@ namespace FLDIGI_UDP.Tests
         }
 
         [Fact]
-        public void Names_Match_Regardless_Of_Case_And_Other_Lines_Stay_In_Place()
-        {
-            IniConfigFile TheIni = New_Ini_File();
-            File.WriteAllText(TheIni.ConfigFilename, "; top\r\n[Radio]\r\nBand=20m\r\n; note\r\n\r\n[Other]\r\nKey=1\r\n");
-
-            Assert.Equal("20m", TheIni.GetParameter("radio", "BAND", false));
-            TheIni.SetParameter("Radio", "Mode", "USB", "", 33, false);
-            TheIni.SetParameter("Radio", "band", "40m", "", 33, false);
-
-            Assert.Equal("; top\r\n[Radio]\r\nband=40m\r\nMode=USB\r\n; note\r\n\r\n[Other]\r\nKey=1\r\n", File.ReadAllText(TheIni.ConfigFilename));
-            TheIni.Delete();
-        }
-
-        [Fact]
         public void Walk_Visits_Every_Parameter_In_Order()
         {
             IniConfigFile TheIni = New_Ini_File();

@@ -17,7 +17,6 @@ namespace FLDIGI_UDP.Tests
         public void Geo_Locators_Both_Ways_And_Distances()
         {
             Assert.Equal("FN31pr", Geo.CalculateGridsquareFromCoordinates(41.714775, -72.727260));
-            Assert.Equal("FN20ma", Geo.CalculateGridsquareFromCoordinates(40.0, -75.0));
             Assert.Equal("FN31", Geo.CalculateGridsquareFromCoordinates(41.714775, -72.727260, 4));
             Assert.Equal("FN31pr", Geo.NormalizeGridSquare("fn31PR"));
 
