@@ -46,6 +46,21 @@ namespace FLDIGI_UDP.Tests
         }
 
         [Fact]
+        public void Text_Tail_And_Selected_Line()
+        {
+            Assert.Equal("\nline 3", GUI.LimitTextDisplaySize("line 1\nline 2\nline 3", 50));
+            Assert.Equal("56789", GUI.LimitTextDisplaySize("0123456789", 50));
+
+            RichTextBox TheText = new RichTextBox();
+            TheText.Text = "line 1\nline 2\nline 3";
+            TheText.Select(9, 0);
+            Assert.Equal("line 2", GUI.GetSelectedLine(TheText));
+            // The caret at the end of a line, before its line feed.
+            TheText.Select(13, 0);
+            Assert.Equal("line 2", GUI.GetSelectedLine(TheText));
+        }
+
+        [Fact]
         public void A_Control_Without_Settings_Takes_The_Defaults()
         {
             Globals.ConfigFile.SetParameter("DefaultControl", "", "");

@@ -37,6 +37,15 @@ namespace FLDIGI_UDP.Tests
             Assert.Equal("ConfigControl\r\n", TheIni.GetParameter("", ""));
             Assert.Equal("", TheIni.GetParameter("Radio", "Mode"));
             Assert.DoesNotContain("Radio", File.ReadAllText(TheIni.ConfigFilename));
+            Assert.Single(File.ReadAllText(TheIni.ConfigFilename).Split(';'), s => s.StartsWith("-----"));
+
+            // A section with no divider above it goes alone, and the comment of the value above
+            // it stays.
+            TheIni.SetParameter("Radio", "Band", "20m", "Band in use");
+            File.AppendAllText(TheIni.ConfigFilename, "[Extra]\r\nKey=1\r\n");
+            TheIni.SetParameter("Extra", "", "");
+            Assert.Equal("20m", TheIni.GetParameter("Radio", "Band"));
+            Assert.Contains("; Band in use", File.ReadAllText(TheIni.ConfigFilename));
             TheIni.Delete();
         }
 

@@ -25,6 +25,7 @@ namespace FLDIGI_UDP.Tests
             Assert.Equal(-72.7083333, Geo.CalculateLongitudeFromGridsquare("FN31pr"), 6);
 
             Assert.Equal(69.093, Geo.CalculateDistanceFromCoordinates(0, 0, 0, 1), 3);
+            Assert.Equal(0, Geo.CalculateDistanceFromCoordinates(51.3, 0, 51.3, 0));
             Assert.Equal(69.093, Geo.CalculateDistanceFromCoordinatesHaversine(0, 0, 1, 0), 3);
             Assert.Equal(90.0, Geo.CalculateHeadingFromCoordinates(0, 0, 0, 1), 6);
             Assert.Equal(62.1371, Geo.KilometersToMiles(100), 4);
@@ -126,6 +127,12 @@ namespace FLDIGI_UDP.Tests
         {
             Assert.Equal("{[0]=a,[1]=b}", new StringVector("a", "b").ToString());
             Assert.Equal("{}", new StringVector(0).ToString());
+
+            // A config that is loaded from no file takes a new section.
+            XmlConfigFile TheXml = new XmlConfigFile(Path.Combine(Path.GetTempPath(), "FLDIGI_UDP_Tests_" + Guid.NewGuid().ToString("N") + ".xml"));
+            TheXml.Load();
+            TheXml.SetParameter("Radio", "Band", "20m");
+            Assert.Equal("20m", TheXml.GetParameter("Radio", "Band"));
 
             Assert.Equal(@"C:\a", APP.GetParentDirectory(@"C:\a\b", 1));
             Assert.Equal("", APP.GetParentDirectory(@"C:\a\b", 3));

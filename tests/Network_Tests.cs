@@ -24,9 +24,10 @@ namespace FLDIGI_UDP.Tests
         {
             int ThePort = Form_Host.Free_Tcp_Port();
             string TheServerText = "", TheClientText = "";
+            int TheClientEnds = 0;
             TCP_Server TheServer = new TCP_Server("127.0.0.1", ThePort, s => { TheServerText += s; return 0; });
             TheServer.NotifyRoutine = () => { };
-            TCP_Client TheClient = new TCP_Client("127.0.0.1", ThePort, s => { TheClientText += s; return 0; });
+            TCP_Client TheClient = new TCP_Client("127.0.0.1", ThePort, s => { TheClientText += s; if (s == "") TheClientEnds++; return 0; });
             TheClient.NotifyRoutine = () => { };
 
             TheServer.Start();
@@ -41,9 +42,13 @@ namespace FLDIGI_UDP.Tests
             TheServer.Send("QSL");
             Wait_Until(() => TheClientText == "QSL");
 
-            TheClient.Stop();
+            // Stopping the server closes the connection: the client hears it end once.
             TheServer.Stop();
             Assert.Equal(IP_Status.IP_Inactive, TheServer.IPStatus);
+            Wait_Until(() => TheClientEnds > 0);
+            Form_Host.Pump(300);
+            Assert.Equal(1, TheClientEnds);
+            TheClient.Stop();
         }
 
         [Fact]
@@ -64,17 +69,39 @@ namespace FLDIGI_UDP.Tests
             int ThePort;
             using (UdpClient TheProbe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0))) ThePort = Form_Host.Port(TheProbe);
             string TheText = null;
-            UDP_RCVR TheReceiver = new UDP_RCVR("127.0.0.1", ThePort, s => { TheText = s; return 0; });
+            // A datagram that the receive routine fails on leaves the receiver listening.
+            UDP_RCVR TheReceiver = new UDP_RCVR("127.0.0.1", ThePort, s => { if (s == "QRM") throw new InvalidOperationException(); TheText = s; return 0; });
             UDP_XMTR TheTransmitter = new UDP_XMTR("127.0.0.1", ThePort);
 
             TheReceiver.Start();
             TheTransmitter.Start();
+            TheTransmitter.Send("QRM");
+            Form_Host.Pump(200);
             TheTransmitter.Send("73 DE W1AW");
             Wait_Until(() => TheText == "73 DE W1AW");
 
             TheTransmitter.Stop();
             TheReceiver.Stop();
             Assert.Equal(IP_Status.IP_Inactive, TheReceiver.IPStatus);
+        }
+
+        [Fact]
+        public void Udp_Group_Broadcasts_And_Shares_Its_Port()
+        {
+            int ThePort;
+            using (UdpClient TheProbe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0))) ThePort = Form_Host.Port(TheProbe);
+            string TheFirst = null, TheSecond = null;
+            UDP_XCVR_GROUP TheGroup = new UDP_XCVR_GROUP("127.255.255.255:" + ThePort, ThePort.ToString(), s => { TheFirst = s; return 0; }, true, true);
+            UDP_RCVR TheSharer = new UDP_RCVR("0.0.0.0", ThePort, s => { TheSecond = s; return 0; }, true);
+
+            TheGroup.Start();
+            TheSharer.Start();
+            Assert.Equal(IP_Status.IP_UDP_Active, TheSharer.IPStatus);
+            TheGroup.Send("CQ");
+            Wait_Until(() => TheFirst == "CQ" || TheSecond == "CQ");
+
+            TheSharer.Stop();
+            TheGroup.Stop();
         }
 
         [Fact]

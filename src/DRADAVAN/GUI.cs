@@ -351,7 +351,7 @@ namespace DRADAVAN
                 if (FS < 6) FS = 6;    // Minimum font point size == 6 points
                 if (FS > 24) FS = 24;  // Maximum font point size == 24 points
 
-                Font theNewFont = new Font(theFontName, FS);
+                Font theBaseFont = new Font(theFontName, FS);
                 FontStyle theNewFontStyle = FontStyle.Regular;
                 // Matches bool.ToString output exactly ("True"); values such as "true" or "YES"
                 // leave the style off, including the lowercase hard-coded defaults.
@@ -360,8 +360,9 @@ namespace DRADAVAN
                 if (theUnderline == "True") theNewFontStyle |= FontStyle.Underline;
                 if (theStrikeout == "True") theNewFontStyle |= FontStyle.Strikeout;
                 // Style is applied by building a second Font from the first, since a Font's style
-                // cannot be changed after creation.
-                theNewFont = new Font(theNewFont, theNewFontStyle);
+                // cannot be changed after creation; the first is then released.
+                Font theNewFont = new Font(theBaseFont, theNewFontStyle);
+                theBaseFont.Dispose();
 
                 // Quirk: We have to set the control's font AFTER we set the style theNewFontStyle
                 theControl.Font = theNewFont;
@@ -508,6 +509,8 @@ namespace DRADAVAN
             int theDataSize = theData.Length;
             int theTailOffset = (theDataSize * theTailPercentage) / 100;
             int BreakPoint = theData.IndexOf('\n', theTailOffset);
+            // With no line feed after the tail offset, the tail starts at the offset itself.
+            if (BreakPoint < 0) BreakPoint = theTailOffset;
             theReducedData = theData.Substring(BreakPoint);
             return theReducedData;
         }
@@ -544,13 +547,12 @@ namespace DRADAVAN
             int i, j;
             int Nx = theStart;
             // Walks back from the selection start to just after the previous line feed, or to
-            // index 0 for the first line.
+            // index 0 for the first line; a line feed at the selection start ends its own line.
             while (true)
             {
                 if (Nx <= 0) break;
-                if (Nx < theRichTextBox.Text.Length && theRichTextBox.Text.Substring(Nx, 1) == "\n")
+                if (theRichTextBox.Text.Substring(Nx - 1, 1) == "\n")
                 {
-                    Nx = Nx + 1;
                     break;
                 }
                 Nx = Nx - 1;

@@ -239,9 +239,9 @@ namespace DRADAVAN
             double long1 = theFromLongitude / c_DegreesPerRadian;
             double lat2 = theToLatitude / c_DegreesPerRadian;
             double long2 = theToLongitude / c_DegreesPerRadian;
-            // For identical points rounding can push the cosine just past 1, making Acos return
-            // NaN.
-            r = Math.Acos(Math.Sin(lat1) * Math.Sin(lat2) + Math.Cos(lat1) * Math.Cos(lat2) * Math.Cos(long2 - long1)) * c_EarthRadiusMiles;
+            // For identical points rounding can push the cosine just past 1, so it is held to
+            // -1..1 before Acos, which would return NaN.
+            r = Math.Acos(Math.Max(-1, Math.Min(1, Math.Sin(lat1) * Math.Sin(lat2) + Math.Cos(lat1) * Math.Cos(lat2) * Math.Cos(long2 - long1)))) * c_EarthRadiusMiles;
             return r;
         }
         /// <summary>
@@ -256,7 +256,12 @@ namespace DRADAVAN
             double lat2 = theToLatitude / c_DegreesPerRadian;
             double long2 = theToLongitude / c_DegreesPerRadian;
 
-            double x = (long2 - long1) * Math.Cos((lat1 + lat2) / 2);
+            // The longitude difference is taken the short way round, across the 180 degree
+            // meridian.
+            double dlon = long2 - long1;
+            if (dlon > Math.PI) dlon -= 2 * Math.PI;
+            if (dlon < -Math.PI) dlon += 2 * Math.PI;
+            double x = dlon * Math.Cos((lat1 + lat2) / 2);
             double y = lat2 - lat1;
             r = Math.Sqrt(x * x + y * y) * c_EarthRadiusMiles;
             return r;

@@ -235,9 +235,7 @@ namespace DRADAVAN
             string TT_FullTypeName = "";   // for Full Type Name of any returned Control
             string TT_NameShort    = "";   // for Short Type Name of any returned Control
 
-            // Short names are cut from full type names by this length, so every control walked
-            // must be of a System.Windows.Forms type, or the cut name will be wrong.
-            int    PfxLen = "System.Windows.Forms.".Length;
+            // Short names are the type names without their namespace, e.g. "Button".
 
 
             // Only the form's top-level controls and the controls directly on TabPages are walked;
@@ -247,7 +245,7 @@ namespace DRADAVAN
                 CN = NextControl.Name;
                 CT_Type = NextControl.GetType();
                 CT_FullTypeName = CT_Type.ToString();
-                CT_NameShort = CT_FullTypeName.Substring(PfxLen);
+                CT_NameShort = CT_Type.Name;
 
                 // A TabControl is not wired itself; only the controls on its TabPages are looked
                 // at.
@@ -260,14 +258,14 @@ namespace DRADAVAN
                         TP_EntryName = NextTabEntry.Name;
                         TP_Type = NextTabEntry.GetType();
                         TP_FullTypeName = TP_Type.ToString();
-                        TP_NameShort = TP_FullTypeName.Substring(PfxLen);
+                        TP_NameShort = TP_Type.Name;
 
                         if (TP_NameShort == "TabPage")
                         {
                             // This is a TabPage - Also Separate Processing Required
 
                             // Enable Tags derived within the TabPage Entry Name itself
-                            if (theTabTagPattern.Length == 0) NT = theMainTag;
+                            if (theTabTagPattern.Length == 0 || TP_EntryName.IndexOf(theTabTagPattern) < 0) NT = theMainTag;
                             else NT = TP_EntryName.Substring(TP_EntryName.IndexOf(theTabTagPattern) + theTabTagPattern.Length);
 
 
@@ -277,21 +275,21 @@ namespace DRADAVAN
                                 TP_ControlName = tpc.Name;
                                 TT_Type = tpc.GetType();
                                 TT_FullTypeName = TT_Type.ToString();
-                                TT_NameShort = TT_FullTypeName.Substring(PfxLen);
+                                TT_NameShort = TT_Type.Name;
 
                                 // 1) For TabPages Provide Handling of Controls Inside - As usual for Controls
                                 if ( (TypeActionList.Contains(TT_NameShort) || NameActionList.Contains(TP_ControlName)) &&
                                     !NameInhibitList.Contains(TP_ControlName))
                                 {
                                     // Some IF structure added to were needed to ensure that contexts were passed up as rule, and down only if needed.
-                                    if (NextControl.Tag == null || NextControl.Tag.ToString() == string.Empty)
+                                    if (tpc.Tag == null || tpc.Tag.ToString() == string.Empty)
                                     {
                                         tpc.Tag = NT;
                                         tpc.HelpRequested += theHelpDelegate;
                                     }
                                     else
                                     {
-                                        NextControl.HelpRequested += theHelpDelegate;
+                                        tpc.HelpRequested += theHelpDelegate;
                                     }
                                 }
                                 else

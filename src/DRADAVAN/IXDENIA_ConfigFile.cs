@@ -343,6 +343,9 @@ namespace DRADAVAN
 				{
 					// Neither the section, nor the parameter exist.
 					theXmlSectionNode = (XmlNode) m_XmlDocument.DocumentElement;
+					// A document loaded from no file is empty: its "Parameters" root is made here.
+					if(theXmlSectionNode == null)
+						theXmlSectionNode = m_XmlDocument.AppendChild(m_XmlDocument.CreateElement(c_DocumentElement));
 					theXmlSectionElement = m_XmlDocument.CreateElement(c_SectionElement);
 					theXmlSectionElement.SetAttribute(c_SectionNameAttribute, theSectionName);
 					theXmlSectionNode.AppendChild(theXmlSectionElement);
@@ -585,7 +588,8 @@ namespace DRADAVAN
 		// Get the list of sections.
 		m_SectionList = GetSections();
 
-			// False when the document has no section, or when the first section has no parameter.
+			// False when the document has no section. A first section with no parameter is
+			// passed over for the next one that has a parameter.
 			if(m_SectionList[0] == null)
 			{
 				return false;
@@ -595,7 +599,7 @@ namespace DRADAVAN
 			m_KeyList = GetKeys(theSection);
 			
 			if(m_KeyList[0] == null)
-				return false;
+				return GetNextParameter();
 			else
 				return true;
 		
@@ -633,10 +637,9 @@ namespace DRADAVAN
 				m_KeyList = GetKeys(theSection);
 				iKey = 0;
 				theKey = m_KeyList[iKey];
-				// Returns false when the next section has no keys, and does not look at later
-				// sections.
+				// A section with no keys is passed over for the sections after it.
 				if(theKey == null)
-					return false;
+					return GetNextParameter();
 				else
 					return true;
 			}

@@ -256,13 +256,14 @@ namespace DRADAVAN
             {
                 // Delete everything but the file comments at the top
                 PosSemi = -1;
-                // Scans back from the section header to the nearest ';', which is usually the
-                // divider WriteDivider wrote above it.
+                // Scans back over the line directly above the section header only: when that line
+                // starts with ';', as the divider WriteDivider wrote above it does, it goes.
                 for (int i = PosText; i >= 0; i--)
                 {
+                    if (i < PosText - 1 && IniData.Substring(i, 1) == "\n") break;
                     if (IniData.Substring(i, 1) == ";")
                     {
-                        PosSemi = i;
+                        if (i == 0 || IniData.Substring(i - 1, 1) == "\n") PosSemi = i;
                         break;
                     }
                 }
@@ -649,9 +650,9 @@ namespace DRADAVAN
             string SectionText = "[" + theSection + "]";
 
             IniData = System.IO.File.ReadAllText(m_ConfigFilename);
-            // Plain text search: "[name]" anywhere in the file counts, including inside a comment
-            // or value.
-            if (IniData.Contains(SectionText)) rv = true;
+            // Plain text search, in any letter case as the profile calls match sections: "[name]"
+            // anywhere in the file counts, including inside a comment or value.
+            if (IniData.IndexOf(SectionText, StringComparison.OrdinalIgnoreCase) >= 0) rv = true;
             else rv = false;
             return rv;
         }

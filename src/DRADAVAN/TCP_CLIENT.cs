@@ -172,8 +172,8 @@ namespace DRADAVAN
         #region Private Methods
 
         /// <summary>
-        /// The loop never exits by itself. After a disconnect or error, Read returns 0 or throws,
-        /// and ReceiveRoutine is then called repeatedly with "" until Stop aborts the thread.
+        /// After a disconnect or error, Read returns 0 or throws: ReceiveRoutine is called once
+        /// with "" and the loop ends.
         /// </summary>
         private void Receive()
         {
@@ -197,6 +197,7 @@ namespace DRADAVAN
 
                 if (m_ReceiveRoutine != null)
                     m_ReceiveRoutine(incomingMessage);
+                if (bytesRead == 0) break;
             }
         }
     #endregion

@@ -115,22 +115,28 @@ namespace DRADAVAN
                 m_Message = string.Format("TCP Listen Port Started on IP={0}, Port={1}", m_IP_Address, m_Port);
                 this.NotifyRoutine();
             }
-            catch
+            catch (Exception e)
             {
                 m_IP_Status = IP_Status.IP_Error;
+                m_Message = string.Format("TCP Listen Port Not Started: {0}", e.Message);
                 this.NotifyRoutine();
+                return 1;
             }
             return 0;
         }
         /// <summary>
         /// Stop needs Start to have created the listener, or it throws on null. The abort ends a
-        /// thread blocked in AcceptTcpClient or Read.
+        /// thread blocked in AcceptTcpClient or Read, and a connected client is then closed.
         /// </summary>
         public int Stop()
         {
             m_TCP_ServerListener.Stop();
             if (m_ServerListenerThread != null)
                 m_ServerListenerThread.Abort();
+            if (m_TCP_ServerReceiveStream != null)
+                m_TCP_ServerReceiveStream.Close();
+            if (m_TCP_ServerClient != null)
+                m_TCP_ServerClient.Close();
             m_IP_Status = IP_Status.IP_Inactive;
             m_Message = string.Format("TCP Listen Port Stopped");
             this.NotifyRoutine();
@@ -172,13 +178,20 @@ namespace DRADAVAN
                 this.NotifyRoutine();
 
                 m_TCP_ServerReceiveStream = m_TCP_ServerClient.GetStream();
-                while ((i = m_TCP_ServerReceiveStream.Read(m_ReceiveBuffer, 0, m_ReceiveBuffer.Length)) != 0)
+                // A client that resets or drops the connection ends the reads as a disconnect.
+                try
                 {
-                    // Decoding is ASCII, so bytes above 127 become '?'. A single read may hold
-                    // part of a message or several messages.
-                    Str = Encoding.ASCII.GetString(m_ReceiveBuffer, 0, i);
-                    if (m_ReceiveRoutine != null)
-                        m_ReceiveRoutine(Str);
+                    while ((i = m_TCP_ServerReceiveStream.Read(m_ReceiveBuffer, 0, m_ReceiveBuffer.Length)) != 0)
+                    {
+                        // Decoding is ASCII, so bytes above 127 become '?'. A single read may hold
+                        // part of a message or several messages.
+                        Str = Encoding.ASCII.GetString(m_ReceiveBuffer, 0, i);
+                        if (m_ReceiveRoutine != null)
+                            m_ReceiveRoutine(Str);
+                    }
+                }
+                catch (System.IO.IOException)
+                {
                 }
                 m_IP_Status = IP_Status.IP_TCP_Active;
                 m_TCP_ServerClient.Close();

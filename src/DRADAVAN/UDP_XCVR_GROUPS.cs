@@ -307,6 +307,8 @@ namespace DRADAVAN
                 // When sharing is disabled, exclusive use must be set before Bind, because it
                 // cannot be changed after the socket is bound.
                 m_UDP_Receiver.Client.ExclusiveAddressUse = !m_PortSharingEnabled;
+                // Sharing the port also needs address reuse on each socket that binds it.
+                m_UDP_Receiver.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, m_PortSharingEnabled);
                 m_UDP_Receiver.Client.Bind(m_ReceiverIPEndPoint);
 
                 m_ListenerThread = new Thread(new ThreadStart(UDP_ServerReceive));
@@ -318,6 +320,7 @@ namespace DRADAVAN
             catch
             {
                 m_IP_Status = IP_Status.IP_Error;
+                if (m_UDP_Receiver != null) m_UDP_Receiver.Close();
             }
 
             return 0;
@@ -358,7 +361,9 @@ namespace DRADAVAN
                         // Receive overwrites the endpoint with the sender's address. A later Start
                         // creates a new endpoint from m_IP_Address.
                         m_ReceiveBuffer = m_UDP_Receiver.Receive(ref m_ReceiverIPEndPoint);
-                        ProcessReceivedData(ref m_ReceiveBuffer);
+                        // A datagram that ReceiveRoutine fails on is dropped; listening goes on.
+                        try { ProcessReceivedData(ref m_ReceiveBuffer); }
+                        catch { }
                     }
                     else
                     {
@@ -374,6 +379,7 @@ namespace DRADAVAN
             catch (Exception e)
             {
                 m_IP_Status = IP_Status.IP_Inactive;
+                m_UDP_Receiver.Close();
                 string temp = e.Message;
                 string tempp = e.StackTrace;
                 string temppp = e.Source;
@@ -382,8 +388,8 @@ namespace DRADAVAN
 
 
         /// <summary>
-        /// ReceiveRoutine must be set. It is called on the listener thread, so UI handlers must
-        /// marshal to the form thread.
+        /// ReceiveRoutine must be set, or each datagram is dropped. It is called on the listener
+        /// thread, so UI handlers must marshal to the form thread.
         /// </summary>
         private void ProcessReceivedData(ref byte[] theBuffer)
         {
@@ -497,6 +503,7 @@ namespace DRADAVAN
 
             bool fBoolean = m_Socket.ExclusiveAddressUse;
             m_Socket.ExclusiveAddressUse = !m_PortSharingEnabled;
+            m_Socket.EnableBroadcast = m_BroadcastEnabled;
 
             return 0;
         }
