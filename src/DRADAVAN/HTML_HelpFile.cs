@@ -221,18 +221,15 @@ namespace DRADAVAN
             string CN              = "";  // for Control Name
 
             Type   CT_Type         = null; // for Control Type of the Control being processed.
-            string CT_FullTypeName = "";   // for Full Type Name
             string CT_NameShort    = "";   // for Short Type Name
 
             string TP_EntryName    = "";   // for Entry Name of TabPages in Form
             string TP_ControlName  = "";   // for Control Name of Controls inside TabPages
 
             Type   TP_Type         = null; // for Control Type of the TabPage
-            string TP_FullTypeName = "";   // for Full Type Name of TabPages
             string TP_NameShort    = "";   // for Short Type Name of TabPages
 
             Type   TT_Type         = null; // for Control Type Tags of any Control
-            string TT_FullTypeName = "";   // for Full Type Name of any returned Control
             string TT_NameShort    = "";   // for Short Type Name of any returned Control
 
             // Short names are the type names without their namespace, e.g. "Button".
@@ -244,7 +241,6 @@ namespace DRADAVAN
             {
                 CN = NextControl.Name;
                 CT_Type = NextControl.GetType();
-                CT_FullTypeName = CT_Type.ToString();
                 CT_NameShort = CT_Type.Name;
 
                 // A TabControl is not wired itself; only the controls on its TabPages are looked
@@ -257,7 +253,6 @@ namespace DRADAVAN
                     {
                         TP_EntryName = NextTabEntry.Name;
                         TP_Type = NextTabEntry.GetType();
-                        TP_FullTypeName = TP_Type.ToString();
                         TP_NameShort = TP_Type.Name;
 
                         if (TP_NameShort == "TabPage")
@@ -274,7 +269,6 @@ namespace DRADAVAN
                             {
                                 TP_ControlName = tpc.Name;
                                 TT_Type = tpc.GetType();
-                                TT_FullTypeName = TT_Type.ToString();
                                 TT_NameShort = TT_Type.Name;
 
                                 // 1) For TabPages Provide Handling of Controls Inside - As usual for Controls
