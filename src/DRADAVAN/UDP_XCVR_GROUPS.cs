@@ -21,8 +21,8 @@ namespace DRADAVAN
         private UDP_RCVR[] m_RCVR;
         private UDP_XMTR[] m_XMTR;
 
-        private bool m_PortSharingtEnabled = false;
-        private bool m_BoradcastEnabled = false;
+        private bool m_PortSharingEnabled = false;
+        private bool m_BroadcastEnabled = false;
 
         #endregion
 
@@ -34,8 +34,8 @@ namespace DRADAVAN
         /// </summary>
         public UDP_XCVR_GROUP(string theXMTR_Address_List, string theRCVR_Port_List, ReceiveRoutine theReceiveRoutine, bool isPortSharingEnabled = false, bool isBroadcastEnabled = false)
         {
-            m_PortSharingtEnabled = isPortSharingEnabled;
-            m_BoradcastEnabled = isBroadcastEnabled;
+            m_PortSharingEnabled = isPortSharingEnabled;
+            m_BroadcastEnabled = isBroadcastEnabled;
             Create_UDP_Transmitters(theXMTR_Address_List);
             Create_UDP_Receivers(theRCVR_Port_List, theReceiveRoutine);
         }
@@ -107,7 +107,7 @@ namespace DRADAVAN
                     }
                     // Indexing by i relies on Split returning a zero-based array, so that i
                     // matches the slot in m_RCVR.
-                    m_RCVR[i] = new UDP_RCVR(theDefault_IP_Address, thePort, theReceiveRoutine, m_PortSharingtEnabled, m_BoradcastEnabled);
+                    m_RCVR[i] = new UDP_RCVR(theDefault_IP_Address, thePort, theReceiveRoutine, m_PortSharingEnabled, m_BroadcastEnabled);
                 }
             }
         }
@@ -143,7 +143,7 @@ namespace DRADAVAN
                     {
                         thePort = 0;
                     }
-                    m_XMTR[i] = new UDP_XMTR(theIPAddress, thePort, m_PortSharingtEnabled, m_BoradcastEnabled);
+                    m_XMTR[i] = new UDP_XMTR(theIPAddress, thePort, m_PortSharingEnabled, m_BroadcastEnabled);
                 }
             }
         }
@@ -215,7 +215,7 @@ namespace DRADAVAN
 
         private bool m_TerminateReceiver;
         private bool m_PortSharingEnabled = false;
-        private bool m_BoradcastEnabled = false;
+        private bool m_BroadcastEnabled = false;
 
         private IPEndPoint m_ReceiverIPEndPoint;
         private UdpClient m_UDP_Receiver;
@@ -264,7 +264,7 @@ namespace DRADAVAN
             m_Port = theReceiverPort;
             m_ReceiveRoutine = theReceiveRoutine;
             m_PortSharingEnabled = isPortSharingEnabled;
-            m_BoradcastEnabled = isBroadcastEnabled;
+            m_BroadcastEnabled = isBroadcastEnabled;
         }
         #endregion
 
