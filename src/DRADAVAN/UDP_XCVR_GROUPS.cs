@@ -303,7 +303,6 @@ namespace DRADAVAN
                 m_UDP_Receiver = new UdpClient();
 
                 // Without the next two statement any other process can bind to hte same port and recieve the same packet
-                bool fOriginalValue = m_UDP_Receiver.Client.ExclusiveAddressUse;
                 // When sharing is disabled, exclusive use must be set before Bind, because it
                 // cannot be changed after the socket is bound.
                 m_UDP_Receiver.Client.ExclusiveAddressUse = !m_PortSharingEnabled;
@@ -376,13 +375,10 @@ namespace DRADAVAN
                     }
                 }
             }
-            catch (Exception e)
+            catch
             {
                 m_IP_Status = IP_Status.IP_Inactive;
                 m_UDP_Receiver.Close();
-                string temp = e.Message;
-                string tempp = e.StackTrace;
-                string temppp = e.Source;
             }
         }
 
@@ -501,7 +497,6 @@ namespace DRADAVAN
             m_EndPoint = m_IPEndPoint;
             m_IP_Status = IP_Status.IP_UDP_Active;
 
-            bool fBoolean = m_Socket.ExclusiveAddressUse;
             m_Socket.ExclusiveAddressUse = !m_PortSharingEnabled;
             m_Socket.EnableBroadcast = m_BroadcastEnabled;
 
@@ -522,18 +517,9 @@ namespace DRADAVAN
         /// </summary>
         public int Send(string theMessage)
         {
-            DataGram theDataGram = new DataGram();
-
-            string sendMessage;
-
-            List<byte> tempxmitBuffer = new List<byte>();
-
             if (theMessage.Length > 0)
             {
-                sendMessage = theMessage;
-
-                tempxmitBuffer.AddRange(Encoding.UTF8.GetBytes(sendMessage));
-                m_TransmitBuffer = tempxmitBuffer.ToArray();
+                m_TransmitBuffer = Encoding.UTF8.GetBytes(theMessage);
                 switch (m_IP_Status)
                 {
                     case IP_Status.IP_UDP_Active:
