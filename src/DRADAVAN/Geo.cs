@@ -157,23 +157,23 @@ namespace DRADAVAN
 
             int ch;
             double divisor_lat = 180.0;
-            double long_min = -(divisor_lat / 2.0);
+            double lat_min = -(divisor_lat / 2.0);
             double divisor = 18;
 
             divisor_lat /= divisor;
             // Latitude uses the second character of each pair; A is 65, '0' is 48, 'a' is 97 in
             // the code arithmetic.
-            if (theWorkGrid.Length >= 2) { ch = System.Convert.ToChar(theWorkGrid.Substring(1, 1)); long_min += divisor_lat * (ch - 65); }
+            if (theWorkGrid.Length >= 2) { ch = System.Convert.ToChar(theWorkGrid.Substring(1, 1)); lat_min += divisor_lat * (ch - 65); }
             divisor = 10;
             divisor_lat /= divisor;
-            if (theWorkGrid.Length >= 4) { ch = System.Convert.ToChar(theWorkGrid.Substring(3, 1)); long_min += divisor_lat * (ch - 48); }
+            if (theWorkGrid.Length >= 4) { ch = System.Convert.ToChar(theWorkGrid.Substring(3, 1)); lat_min += divisor_lat * (ch - 48); }
             divisor = 24;
             divisor_lat /= divisor;
-            if (theWorkGrid.Length >= 6) { ch = System.Convert.ToChar(theWorkGrid.Substring(5, 1)); long_min += divisor_lat * (ch - 97); }
+            if (theWorkGrid.Length >= 6) { ch = System.Convert.ToChar(theWorkGrid.Substring(5, 1)); lat_min += divisor_lat * (ch - 97); }
             divisor = 10;
             divisor_lat /= divisor;
-            if (theWorkGrid.Length >= 8) { ch = System.Convert.ToChar(theWorkGrid.Substring(7, 1)); long_min += divisor_lat * (ch - 48); }
-            return long_min;
+            if (theWorkGrid.Length >= 8) { ch = System.Convert.ToChar(theWorkGrid.Substring(7, 1)); lat_min += divisor_lat * (ch - 48); }
+            return lat_min;
         }
         //============================================================
         public static double CalculateLongitudeFromGridsquare(string theGridsquare)
@@ -187,22 +187,22 @@ namespace DRADAVAN
 
             int ch;
             double divisor_lon = 360.0;
-            double lat_min = -(divisor_lon / 2.0);
+            double long_min = -(divisor_lon / 2.0);
             double divisor = 18;
 
             divisor_lon /= divisor;
-            if (theWorkGrid.Length >= 2) { ch = System.Convert.ToChar(theWorkGrid.Substring(0, 1)); lat_min += divisor_lon * (ch - 65); }
+            if (theWorkGrid.Length >= 2) { ch = System.Convert.ToChar(theWorkGrid.Substring(0, 1)); long_min += divisor_lon * (ch - 65); }
             divisor = 10;
             divisor_lon /= divisor;
-            if (theWorkGrid.Length >= 4) { ch = System.Convert.ToChar(theWorkGrid.Substring(2, 1)); lat_min += divisor_lon * (ch - 48); }
+            if (theWorkGrid.Length >= 4) { ch = System.Convert.ToChar(theWorkGrid.Substring(2, 1)); long_min += divisor_lon * (ch - 48); }
             divisor = 24;
             divisor_lon /= divisor;
-            if (theWorkGrid.Length >= 6) { ch = System.Convert.ToChar(theWorkGrid.Substring(4, 1)); lat_min += divisor_lon * (ch - 97); }
+            if (theWorkGrid.Length >= 6) { ch = System.Convert.ToChar(theWorkGrid.Substring(4, 1)); long_min += divisor_lon * (ch - 97); }
             divisor = 10;
             divisor_lon /= divisor;
-            if (theWorkGrid.Length >= 8) { ch = System.Convert.ToChar(theWorkGrid.Substring(6, 1)); lat_min += divisor_lon * (ch - 48); }
+            if (theWorkGrid.Length >= 8) { ch = System.Convert.ToChar(theWorkGrid.Substring(6, 1)); long_min += divisor_lon * (ch - 48); }
 
-            return lat_min;
+            return long_min;
         }
         //============================================================
         public static double CalculateHeadingFromCoordinates(double theFromLatitude, double theFromLongitude, double theToLatitude, double theToLongitude)
