@@ -215,8 +215,6 @@ namespace FLDIGI_UDP
 
         private void ProcessCommandLine()
         {
-            string TheCommandLine = Environment.CommandLine;
-
             string[] args = System.Environment.GetCommandLineArgs();
             int UpperBound = args.GetUpperBound(0);
 
@@ -264,17 +262,16 @@ namespace FLDIGI_UDP
             //  Note: If data not found in config file, see if continue using default data.
 
             if(m_XMTR_Address_List.Length <= 0) m_XMTR_Address_List = C_UDP_BroadcastDefaults;
-            if(m_RCVR_Port_List.Length <= 0) m_RCVR_Port_List = "";
+            if(m_RCVR_Port_List.Length <= 0) m_RCVR_Port_List = C_UDP_ReceiveDefaults;
 
-            if (m_XMLRPC_Port.Length <= 0) m_XMLRPC_Port = "";
+            if (m_XMLRPC_Port.Length <= 0) m_XMLRPC_Port = C_XMLRPC_Default;
 
         }
 
         private void LoadConfig_TimingParameters()
         {
-            String TheParameter;
             // A missing or non-numeric config value falls back to 50 ms.
-            m_DisplayPollingInterval = Conv.StringToInt32(TheParameter = Globals.ConfigFile.GetParameter(C_TimingSection, C_DisplayPollingInterval, true), C_Default_DisplayPollingInterval);
+            m_DisplayPollingInterval = Conv.StringToInt32(Globals.ConfigFile.GetParameter(C_TimingSection, C_DisplayPollingInterval, true), C_Default_DisplayPollingInterval);
 
         }
 
@@ -287,7 +284,7 @@ namespace FLDIGI_UDP
 
         private void Create_UDP_XCVR_GROUP()
         {
-            m_XCVR = new UDP_XCVR_GROUP(m_XMTR_Address_List, m_RCVR_Port_List, null, C_PortSharing, true);
+            m_XCVR = new UDP_XCVR_GROUP(m_XMTR_Address_List, m_RCVR_Port_List, null, C_PortSharing, C_Broadcast);
         }
 
 
