@@ -192,10 +192,9 @@ namespace DRADAVAN
 	private void RemoveOldChangedComments(XmlDocument theXmlDocument)
 	{
 	XmlNode theXmlNode;
-	int xmlDocumentLength;
 	
 		int m = 0;
-		while(m < (xmlDocumentLength = m_XmlDocument.ChildNodes.Count))
+		while(m < m_XmlDocument.ChildNodes.Count)
 		{
 
 			theXmlNode = m_XmlDocument.ChildNodes[m];
@@ -342,7 +341,7 @@ namespace DRADAVAN
 				else
 				{
 					// Neither the section, nor the parameter exist.
-					theXmlSectionNode = (XmlNode) m_XmlDocument.DocumentElement;
+					theXmlSectionNode = m_XmlDocument.DocumentElement;
 					// A document loaded from no file is empty: its "Parameters" root is made here.
 					if(theXmlSectionNode == null)
 						theXmlSectionNode = m_XmlDocument.AppendChild(m_XmlDocument.CreateElement(c_DocumentElement));
@@ -523,7 +522,7 @@ namespace DRADAVAN
 									c_DocumentElement,
 									c_SectionElement,
 									Node);
-			(SectionElement = (XmlElement) m_XmlDocument.SelectSingleNode(xPath) as XmlElement) != null;
+			(SectionElement = m_XmlDocument.SelectSingleNode(xPath) as XmlElement) != null;
 			Node = Node + 1, xPath = String.Format("/{0}/{1}[{2}]",
 											c_DocumentElement,
 											c_SectionElement,
@@ -557,7 +556,7 @@ namespace DRADAVAN
 									theSection,
 									c_SubSectionElement,
 									Node);
-			(KeyElement = (XmlElement) m_XmlDocument.SelectSingleNode(xPath) as XmlElement) != null;
+			(KeyElement = m_XmlDocument.SelectSingleNode(xPath) as XmlElement) != null;
 			Node = Node + 1, xPath = String.Format("/{0}/{1}[@{2}=\"{3}\"]/{4}[{5}]",
 											c_DocumentElement,
 											c_SectionElement,
