@@ -112,7 +112,7 @@ namespace DRADAVAN
         public static string ConvertToHex(string theString)
         {
             string theHexString = "";
-            char[] theChar = new char[10];
+            char[] theChar;
             byte theByte;
             for (int i = 0; i < theString.Length; i++)
             {
@@ -240,7 +240,6 @@ namespace DRADAVAN
         public static string CamelCase(string theString)
         {
             string r = theString;
-            int szMatches;
             System.Text.RegularExpressions.MatchCollection mcMatches;
             System.Text.RegularExpressions.Match m;
             string theMatch, theUpper, theLower;
@@ -252,7 +251,6 @@ namespace DRADAVAN
             mcMatches = rx.Matches(theString);
 
             // Process each match.
-            szMatches = mcMatches.Count;
             for (int ix = 0; ix < mcMatches.Count; ix++)
             {
                 m = mcMatches[ix];

@@ -287,8 +287,7 @@ namespace DRADAVAN
         {
             string Parameter;
             StringBuilder ReturnValue = new StringBuilder(c_DefaultSize);
-            int Size;
-            string[] StringList = new string[c_ArraySize];
+            string[] StringList;
 
 
             // Can Handle Parameters Not Specified ...
@@ -317,7 +316,7 @@ namespace DRADAVAN
             else
             {
                 // Third, return a key value in the Section provided
-                Size = GetPrivateProfileString(theSection, theKey, "", ReturnValue, c_DefaultSize, m_ConfigFilename);
+                GetPrivateProfileString(theSection, theKey, "", ReturnValue, c_DefaultSize, m_ConfigFilename);
             }
 
 
@@ -370,9 +369,9 @@ namespace DRADAVAN
             // The API fills the buffer with names split by single zero bytes and ends with a
             // double zero; each byte is widened to a char, so only ASCII names come through
             // intact.
-            int size = GetPrivateProfileSectionNames(buffer, c_BufferSize, m_ConfigFilename);
+            GetPrivateProfileSectionNames(buffer, c_BufferSize, m_ConfigFilename);
             int i;
-            int ia = 0, ic = 0;
+            int ia = 0;
 
             s.Clear();
 
@@ -394,7 +393,6 @@ namespace DRADAVAN
                 }
                 rb = buffer[i];
                 s.Append((char)rb);
-                ic++;
                 i++;
             }
 
@@ -427,11 +425,11 @@ namespace DRADAVAN
             byte rb;
             // Each buffer entry is "key=value"; the bytes from '=' on are skipped, so only key
             // names are kept.
-            int size = GetPrivateProfileSection(theSection, buffer, c_BufferSize, m_ConfigFilename);
+            GetPrivateProfileSection(theSection, buffer, c_BufferSize, m_ConfigFilename);
             bool gk;
             int i;
 
-            int ia = 0, ic = 0;
+            int ia = 0;
 
             s.Clear();
 
@@ -455,7 +453,6 @@ namespace DRADAVAN
                 rb = buffer[i];
                 if (rb == '=') gk = false;
                 if (gk) s.Append((char)rb);
-                ic++;
                 i++;
             }
 

@@ -53,14 +53,12 @@ namespace DRADAVAN
             thePrimaryAddress = null;
             byte[] bytes;
             AddressFamily addressFamily;
-            string strAdr;
 
             int count = addresslist.Length;
             for (int i = 0; i < count; ++i)
             {
                 adr = addresslist[i];
                 bytes = adr.GetAddressBytes();
-                strAdr = adr.ToString();
                 addressFamily = adr.AddressFamily;
 
                 if (addressFamily == AddressFamily.InterNetwork)
@@ -91,16 +89,12 @@ namespace DRADAVAN
             IPAddress adr, thePrimaryAddress;
             thePrimaryAddress = null;
 
-            byte[] bytes; 
             AddressFamily addressFamily;
-            string strAdr;
 
             int count = addresslist.Length;
             for (int i = 0; i < count; ++i)
             {
                 adr = addresslist[i];
-                bytes = adr.GetAddressBytes();
-                strAdr = adr.ToString();
                 addressFamily = adr.AddressFamily;
 
 
@@ -253,7 +247,7 @@ namespace DRADAVAN
         public static string ConvertToHex(string theString)
         {
             string hexString = "";
-            char[] strChar = new char[10];
+            char[] strChar;
             byte b;
             for (int i = 0; i < theString.Length; i++)
             {
