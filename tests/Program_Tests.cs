@@ -11,7 +11,7 @@ using FLDIGI_UDP;
 namespace FLDIGI_UDP.Tests
 {
     /// <summary>
-    /// The program's jobs, through its own form as Program opens it, against a real fldigi.
+    /// What the program does, through its own form as Program opens it, against a real fldigi.
     /// </summary>
     [Collection("fldigi")]
     public class Program_Tests

@@ -195,7 +195,7 @@ namespace DRADAVAN
         /// <param name="theForm">The form on which the Help Event Delegates need to be wired.</param>
         /// <param name="theHelpDelegate">The Help Event Delegate to be wired up on all controls requiring help.</param>
         /// <param name="theNoHelpDelegate">The Help Event Delegate to be wired up on all controls not requiring help.</param>
-        /// <param name="theIncludedControlTypeNames">List of Strings containing the full Names of the Control Types.</param>
+        /// <param name="theIncludedControlTypeNames">List of Strings containing the short Names of the Control Types, such as "Button".</param>
         /// <param name="theIncludedControlNames">Optional, List of Strings containing the Names of the Controls to be processed.</param>
         /// <param name="theExcludedControlNames">Optional, List of Strings containing the Names of the Controls to be explicitly ruled out.</param>
         /// <param name="theMainTag">Tag associated with the whole Form.</param>
